@@ -92,6 +92,8 @@ namespace Rhino.Runtime
       {
         m_engine = Python.CreateEngine();
         m_engine.Runtime.LoadAssembly(typeof(RhinoDoc).Assembly);
+        // As in Rhino on .NET Framework, where System.dll holds Process.
+        m_engine.Runtime.LoadAssembly(typeof(System.Diagnostics.Process).Assembly);
       }
       return new PythonScript { m_scope = m_engine.CreateScope() };
     }
@@ -123,6 +125,23 @@ namespace Rhino.Runtime
     public void Execute(PythonScript scriptContext)
     {
       m_code.Execute(scriptContext.m_scope);
+    }
+  }
+}
+
+namespace Rhino.Input
+{
+  public static class RhinoGet
+  {
+    // The next line typed is the answer; end of input cancels.
+    public static Result GetString(string prompt, bool acceptNothing, ref string outputString)
+    {
+      RhinoApp.WriteLine(prompt);
+      string line = Console.ReadLine();
+      if (line == null)
+        return Result.Cancel;
+      outputString = line;
+      return Result.Success;
     }
   }
 }

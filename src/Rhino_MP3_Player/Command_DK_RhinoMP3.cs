@@ -83,7 +83,7 @@ namespace Rhino_MP3_Player
       RijndaelManaged csp = new RijndaelManaged();
       csp.KeySize = 128;
       csp.BlockSize = 128;
-      Guid id = new Guid("00000000-0000-0000-0000-000000000000");
+      Guid id = Guid.Empty;
       csp.Key = id.ToByteArray();
       csp.IV = id.ToByteArray();
       csp.Mode = CipherMode.CBC;

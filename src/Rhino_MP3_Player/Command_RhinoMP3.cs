@@ -69,7 +69,7 @@ namespace Rhino_MP3_Player
       RijndaelManaged csp = new RijndaelManaged();
       csp.KeySize = 128;
       csp.BlockSize = 128;
-      Guid id = new Guid("00000000-0000-0000-0000-000000000000");
+      Guid id = Guid.Empty;
       csp.Key = id.ToByteArray();
       csp.IV = id.ToByteArray();
       // CBC with PKCS7 padding must match how the resource was encrypted, or the final block
